@@ -58,14 +58,16 @@ namespace libdochelper
         public object CreateWordApplication()
         {
             string excuteErrorMessage = "Failed to create word application. Check whether word installation is correct.";
-            // GetTypeFromProgID yields null when the Word ProgID is not registered, which is the
-            // first case reported with the shared message.
-            Type officeWordApplicationType = Type.GetTypeFromProgID("Word.Application");
-            if (officeWordApplicationType == null)
+            // CreateObject throws when nothing answers to the Word ProgID, which is reported with
+            // the shared message.
+            object officeWordApplication = null;
+            try
             {
-                throw new Exception(excuteErrorMessage);
+                officeWordApplication = Microsoft.VisualBasic.Interaction.CreateObject("Word.Application");
             }
-            object officeWordApplication = Activator.CreateInstance(officeWordApplicationType);
+            catch (Exception)
+            {
+            }
             if (officeWordApplication == null)
             {
                 throw new Exception(excuteErrorMessage);

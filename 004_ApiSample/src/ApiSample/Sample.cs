@@ -19,18 +19,21 @@ namespace ApiSample
         [EnvelopeMethodProtectionAttributes(FeatureId = 51, Frequency = EnvelopeMethodProtectionFrequency.VeryHigh)]
         public int Add(int a, int b)
         {
+            if (!EnvelopeRuntimeEvent.Check(System.Reflection.MethodBase.GetCurrentMethod())) return 0;
             return a + b;
         }
 
         [EnvelopeMethodProtectionAttributes(FeatureId = 52, Frequency = EnvelopeMethodProtectionFrequency.VeryHigh, Encrypt = false)]   // No encryption
         public int Subtract(int a, int b)
         {
+            if (!EnvelopeRuntimeEvent.Check(System.Reflection.MethodBase.GetCurrentMethod())) return 0;
             return a - b;
         }
 
         [EnvelopeMethodProtectionAttributes(FeatureId = 53, Frequency = EnvelopeMethodProtectionFrequency.VeryHigh, CodeObfuscation= false)]   // No Obfuscation
         public long Multiply(int a, int b)
         {
+            if (!EnvelopeRuntimeEvent.Check(System.Reflection.MethodBase.GetCurrentMethod())) return 0;
             // Widened to long before multiplying, so 100000 * 100000 gives 10000000000 instead of
             // wrapping in int.
             return ((long)a) * ((long)b);
@@ -42,6 +45,7 @@ namespace ApiSample
         [EnvelopeMethodProtectionAttributes(FeatureId = 54, Frequency = EnvelopeMethodProtectionFrequency.Low)]
         public int Divide(int a, int b)
         {
+            if (!EnvelopeRuntimeEvent.Check(System.Reflection.MethodBase.GetCurrentMethod())) return 0;
             // Integer division truncates toward zero, so 7 / -2 gives -3; a zero divisor throws,
             // caught by the loop in Main.
             return a / b;

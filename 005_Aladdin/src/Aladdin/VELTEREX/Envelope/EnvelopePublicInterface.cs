@@ -33,7 +33,11 @@ namespace Aladdin.VELTEREX.Envelope
         /// <summary>  CheckOncePerInstance element </summary>
         CheckOncePerInstance = 1,
         /// <summary> CheckEveryTime element </summary>
-        CheckEveryTime = 2
+        CheckEveryTime = 2,
+        /// <summary> Low element </summary>
+        Low,
+        /// <summary> VeryHigh element </summary>
+        VeryHigh
     }
 
     /// <summary>
