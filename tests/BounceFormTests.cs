@@ -48,4 +48,23 @@ public class BounceFormTests
             Assert.True(form["magentaBall"].velocity.x < 0 || form["yellowBall"].velocity.x > 0);
         }
     }
+
+    [Fact]
+    public void SmallBallAboveTheBigBallsCentreLineIsTurnedUp()
+    {
+        using (Form form = new Form())
+        {
+            BounceForm.Ball big = form["yellowBall"], small = form["magentaBall"];
+            big.SetImage(bounce2.Properties.Resources.powerball);
+            big.location = new Vector2(100, 100);
+            big.velocity = new Vector2(0, 0);
+            big.AutoSpeed();
+            float sa = big.scaleDiameter / 2, sb = small.scaleDiameter / 2;
+            small.location = new Vector2(100 + sa + 0.95f * (sa + sb) - sb, 100 + sa - 3 - sb);
+            small.velocity = new Vector2(0, 1);
+            small.AutoSpeed();
+            form.BounceLoop(null, EventArgs.Empty);
+            Assert.True(small.velocity.y < 0);
+        }
+    }
 }

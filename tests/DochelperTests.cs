@@ -15,16 +15,16 @@ public class DochelperTests
         return (int)main.Invoke(null, new object[] { args });
     }
 
-    private string Docx()
+    private string Docx(string name = "in.docx", string protection = "")
     {
-        string path = Path.Combine(dir, "in.docx");
+        string path = Path.Combine(dir, name);
         using (ZipArchive zip = ZipFile.Open(path, ZipArchiveMode.Create))
         {
             foreach (string part in new[] { "word/document.xml", "word/settings.xml" })
             {
                 using (StreamWriter writer = new StreamWriter(zip.CreateEntry(part).Open()))
                 {
-                    writer.Write("<w:settings xmlns:w=\"http://schemas.openxmlformats.org/wordprocessingml/2006/main\"/>");
+                    writer.Write("<w:settings xmlns:w=\"http://schemas.openxmlformats.org/wordprocessingml/2006/main\">" + protection + "</w:settings>");
                 }
             }
         }
@@ -58,6 +58,8 @@ public class DochelperTests
         Assert.Equal(1, Run(Path.Combine(dir, "missing.docx"), Path.Combine(dir, "a.docx"), "p"));
         Assert.Equal(2, Run(source, text, "p"));
         Assert.Equal(5, Run(text, Path.Combine(dir, "b.docx"), "p"));
+        string comments = Docx("comments.docx", "<w:documentProtection w:edit=\"comments\" w:enforcement=\"1\"/>");
+        Assert.Equal(5, Run(comments, Path.Combine(dir, "c.docx"), "p"));
     }
 
     [Fact]

@@ -2,9 +2,9 @@
  * Drives Word entirely through reflection on COM objects, so callers hold plain object references
  * instead of interop types. A caller gets the application from CreateWordApplication, opens a file
  * with CreateWordDoc, may lock the returned document with ProtectFile, then closes the document
- * and quits the application. Every Word call goes through the private reflection helpers. Only the
- * overload that takes an argument array swallows exceptions and yields null, so failures in Open,
- * Close, Quit and Protect never reach the caller, while property reads and Activate do throw.
+ * and quits the application. Every Word call goes through the private reflection helpers, which let
+ * Word's errors through: CreateWordDoc turns a failed Open into null, the close methods turn a failed
+ * Close or Quit into false, and a failed Protect reaches the caller of ProtectFile.
  */
 using System;
 using System.Reflection;
@@ -22,8 +22,7 @@ namespace libdochelper
 
         /// <summary>
         /// Returns null without touching Word when the file does not exist or no application is
-        /// passed. It also returns null if Open itself fails, because the helper catches that
-        /// error. A null fileName throws on ToString.
+        /// passed. It also returns null if Open itself fails. A null fileName throws on ToString.
         /// </summary>
         public object CreateWordDoc(object fileName, object wordApplication, bool isReadonly)
         {
@@ -37,19 +36,25 @@ namespace libdochelper
                 // Documents.Open takes positional arguments: the file name is first, ReadOnly is
                 // third and Visible is twelfth. Missing.Value in the other slots lets Word apply
                 // its own defaults.
-                result = InvokeMember("Open", documents, new object[12] { 
-                fileName, 
-                missing,
-                readOnly, 
-                missing,
-                missing,
-                missing,
-                missing,
-                missing,
-                missing,
-                missing,
-                missing,
-                visible});
+                try
+                {
+                    result = InvokeMember("Open", documents, new object[12] { 
+                    fileName, 
+                    missing,
+                    readOnly, 
+                    missing,
+                    missing,
+                    missing,
+                    missing,
+                    missing,
+                    missing,
+                    missing,
+                    missing,
+                    visible});
+                }
+                catch (Exception)
+                {
+                }
             }
             return result;
             
@@ -75,8 +80,7 @@ namespace libdochelper
             return officeWordApplication;
         }
         /// <summary>
-        /// Returns true whenever a document is given, even if the Close call failed and
-        /// InvokeMember absorbed the error.
+        /// Returns true when a document is given and Word closes it, false otherwise.
         /// </summary>
         public bool CloseWordDoc(object wordDocument, bool canSaveChange)
         {
@@ -93,14 +97,19 @@ namespace libdochelper
                     changeRequest = 0;//执行关闭文档前不保存更改
                 }
 
-                InvokeMember("Close", wordDocument, new object[1] { changeRequest });
-                isSuccess = true;
+                try
+                {
+                    InvokeMember("Close", wordDocument, new object[1] { changeRequest });
+                    isSuccess = true;
+                }
+                catch (Exception)
+                {
+                }
             }
             return isSuccess;
         }
         /// <summary>
-        /// As with CloseWordDoc, true only means that a non-null application was passed, not that
-        /// Quit succeeded.
+        /// As with CloseWordDoc, true means that an application was passed and Quit succeeded.
         /// </summary>
         public bool CloseWordApp(object wordApplication)
         {
@@ -108,8 +117,14 @@ namespace libdochelper
             if (wordApplication != null)
             {
                 object q = -1;//执行关闭应用程序前保存所有可用的文档（默认全部关闭）
-                InvokeMember("Quit", wordApplication, new object[1] { q });
-                isSuccess = true;
+                try
+                {
+                    InvokeMember("Quit", wordApplication, new object[1] { q });
+                    isSuccess = true;
+                }
+                catch (Exception)
+                {
+                }
             }
             return isSuccess;
         }
@@ -117,7 +132,7 @@ namespace libdochelper
         /// <summary>
         /// Returns 1 without changing anything when the document already has read-only protection,
         /// and 0 otherwise. A document with a different protection type still goes to Protect. If
-        /// Word rejects that call, the error is swallowed and 0 is still returned.
+        /// Word rejects that call, the error reaches the caller.
         /// </summary>
         public int ProtectFile(object wordDoc, string password)
         {
@@ -133,8 +148,7 @@ namespace libdochelper
             }
             else
             {
-                // Activate uses the overload without a catch, so a failure here throws before
-                // Protect is attempted.
+                // A failure in Activate throws before Protect is attempted.
                 InvokeMember("Activate", wordDoc);
                 // Protect's positional arguments are type, NoReset, Password, UseIRMRestrictions
                 // and EnforceStyleLock. Only the type and the password are supplied.
@@ -146,8 +160,7 @@ namespace libdochelper
 
         #region Invoke methods of word.Application
         /// <summary>
-        /// Any error from the call, including a member the object lacks, becomes a null result that
-        /// callers cannot tell apart from a method that returns nothing.
+        /// Any error from the call, including a member the object lacks, reaches the caller.
         /// </summary>
         private object InvokeMember(string method, object instance, object[] parameters)
         {
@@ -161,7 +174,7 @@ namespace libdochelper
             }
             catch (Exception)
             {
-                return null;
+                throw;
             }
             return result;
         }
@@ -175,8 +188,8 @@ namespace libdochelper
         }
 
         /// <summary>
-        /// Reads a named property with no arguments. Unlike the InvokeMember overload that takes an
-        /// argument array, it lets exceptions propagate.
+        /// Reads a named property with no arguments; like the InvokeMember overloads, it lets
+        /// exceptions propagate.
         /// </summary>
         private object GetProperty(string propertyName, object instance)
         {

@@ -2,7 +2,8 @@
  * Checks three arguments (source path, target path, password), copies the source, then drives the
  * word processor through libdochelper.EditRestrict: create the application, open the copy, protect
  * it, and close the document before the application. The argument and file checks return their
- * codes before anything is copied; later failures map to codes 3, 4 or 5.
+ * codes before anything is copied; later failures, a failed save on close among them, map to codes
+ * 3, 4 or 5.
  */
 using System;
 using System.Linq;
@@ -88,10 +89,11 @@ namespace dochelper
             {
                 retValue = CANNOT_PROTECT_OTHER_REASON;
             }
-            // The document is closed before the application that owns it.
-            if (null != doc)
+            // The document is closed before the application that owns it; a failed save means
+            // the protection is not in the file.
+            if (null != doc && !editRestrict.CloseWordDoc(doc, true))
             {
-                editRestrict.CloseWordDoc(doc, true);
+                retValue = CANNOT_PROTECT_OTHER_REASON;
             }
             if (null != app)
             {

@@ -82,6 +82,10 @@ namespace Word
 
         public void Protect(object Type, object NoReset = null, object Password = null, object UseIRMRestrictions = null, object EnforceStyleLock = null)
         {
+            if (Protectiontype != WdProtectionType.wdNoProtection)
+            {
+                throw new InvalidOperationException("The document is already protected.");
+            }
             byte[] salt = new byte[16];
             new RNGCryptoServiceProvider().GetBytes(salt);
             const int spinCount = 100000;

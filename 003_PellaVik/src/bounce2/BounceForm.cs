@@ -164,9 +164,9 @@ namespace bounce2
 			{
 				// DEGREE OF COLLISION
 				int collisionDeg = 0;
-				// Strict comparisons: if the corners share an x or y, collisionDeg stays 0 and
+				// Strict comparisons: if the centres share an x or y, collisionDeg stays 0 and
 				// nothing is turned or pushed.
-				if (a.location.x < b.location.x && a.location.y > b.location.y)
+				if (a.location.x + sa < b.location.x + sb && a.location.y + sa > b.location.y + sb)
 				{
 					if (-Math.Atan2(y, x) * (180 / Math.PI) + 90 + 90 < 45)
 					{
@@ -179,7 +179,7 @@ namespace bounce2
 						collisionDeg = 2;
 					}
 				}
-				else if (a.location.x > b.location.x && a.location.y > b.location.y)
+				else if (a.location.x + sa > b.location.x + sb && a.location.y + sa > b.location.y + sb)
 				{
 					if (-Math.Atan2(y, x) * (180 / Math.PI) + 90 + 90 < 135)
 					{
@@ -192,7 +192,7 @@ namespace bounce2
 						collisionDeg = 4;
 					}
 				}
-				else if (a.location.x > b.location.x && a.location.y < b.location.y)
+				else if (a.location.x + sa > b.location.x + sb && a.location.y + sa < b.location.y + sb)
 				{
 					if (-Math.Atan2(y, x) * (180 / Math.PI) + 90 + 270 < 225)
 					{
@@ -205,7 +205,7 @@ namespace bounce2
 						collisionDeg = 6;
 					}
 				}
-				else if (a.location.x < b.location.x && a.location.y < b.location.y)
+				else if (a.location.x + sa < b.location.x + sb && a.location.y + sa < b.location.y + sb)
 				{
 					if (-Math.Atan2(y, x) * (180 / Math.PI) + 90 + 270 < 315)
 					{
@@ -283,7 +283,7 @@ namespace bounce2
 						else
 						{
 							lastCollisionX = (int)(a.location.x - sa);
-							lastCollisionY = (int)(a.location.y + -sa);
+							lastCollisionY = (int)(a.location.y + sa);
 						}
 						break;
 					}
@@ -370,6 +370,11 @@ namespace bounce2
 			e.Graphics.DrawImage(bitmap,
 			new Rectangle(lastCollisionX, lastCollisionY, bitmap.Width, bitmap.Height),
 			0, 0, bitmap.Width, bitmap.Height, GraphicsUnit.Pixel, powAttributes);
+			powAttributes.Dispose();
+			path.Dispose();
+			powGraphics.Dispose();
+			transformMatrix.Dispose();
+			bitmap.Dispose();
 		}
 		public void BounceLoop(object ob, EventArgs e)
 		{
@@ -508,8 +513,11 @@ namespace bounce2
 					// corner by -10 on each axis.
 					float scaleAdd = scaleFactor * (this.image.Width - image.Width) / 2;
 					location += new Vector2(scaleAdd, scaleAdd);
+					this.image.Dispose();
 				}
-				this.image = new Bitmap(image.Clone() as Image);
+				Image clone = image.Clone() as Image;
+				this.image = new Bitmap(clone);
+				clone.Dispose();
 				diameter = this.image.Width;
 				scaleDiameter = scaleFactor * diameter;
 			}
@@ -580,7 +588,9 @@ namespace bounce2
 				{
 					Bitmap cloneYellow = new Bitmap((int)scaleDiameter, (int)scaleDiameter);
 					Graphics graphicsYellow = Graphics.FromImage(cloneYellow);
-					graphicsYellow.DrawImage(bounce2.Properties.Resources.powerball, points);
+					Image powerball = bounce2.Properties.Resources.powerball;
+					graphicsYellow.DrawImage(powerball, points);
+					powerball.Dispose();
 					ColorMatrix cm = new ColorMatrix(new float[][]   
 												{
 													new float[] {1,  0,  0,  0,  0},
@@ -594,8 +604,15 @@ namespace bounce2
 					graphics.DrawImage(cloneYellow,
 						new Rectangle(0, 0, clone.Width, clone.Height),
 						0, 0, clone.Width, clone.Height, GraphicsUnit.Pixel, yellowAttributes);
+					yellowAttributes.Dispose();
+					graphicsYellow.Dispose();
+					cloneYellow.Dispose();
 				}
 				e.Graphics.DrawImageUnscaled(clone, (int)location.x, (int)location.y);
+				path.Dispose();
+				graphics.Dispose();
+				transformMatrix.Dispose();
+				clone.Dispose();
 			}
 		}
 #region Windows Form Designer generated code

@@ -66,9 +66,9 @@ namespace ApiSample
         [EnvelopeMethodProtectionAttributes(Protect=false)]
         public static bool LoggingHandler(String message, String caption)
         {
-            // Prints only when both message and caption differ from the last printed pair; a
-            // repeat of either one is suppressed. A null message throws here.
-            if (!message.Equals(oldMessage) && !caption.Equals(oldCaption))
+            // Prints unless both message and caption repeat the last printed pair. A null message
+            // throws here.
+            if (!message.Equals(oldMessage) || !caption.Equals(oldCaption))
             {
                 Console.WriteLine("Logging delegate:");
                 Console.WriteLine("Caption: " + caption);
