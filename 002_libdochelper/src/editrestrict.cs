@@ -164,19 +164,10 @@ namespace libdochelper
         /// </summary>
         private object InvokeMember(string method, object instance, object[] parameters)
         {
-            object result = null;
             Type instanceType = instance.GetType();
-            try
-            {
-                result = instanceType.InvokeMember(method,
+            return instanceType.InvokeMember(method,
                 BindingFlags.InvokeMethod, null,
                 instance, parameters);
-            }
-            catch (Exception)
-            {
-                throw;
-            }
-            return result;
         }
 
         private object InvokeMember(string method, object instance)

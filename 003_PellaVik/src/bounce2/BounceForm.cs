@@ -515,9 +515,7 @@ namespace bounce2
 					location += new Vector2(scaleAdd, scaleAdd);
 					this.image.Dispose();
 				}
-				Image clone = image.Clone() as Image;
-				this.image = new Bitmap(clone);
-				clone.Dispose();
+				this.image = new Bitmap(image);
 				diameter = this.image.Width;
 				scaleDiameter = scaleFactor * diameter;
 			}

@@ -36,7 +36,7 @@ namespace ApiSample
             if (!EnvelopeRuntimeEvent.Check(System.Reflection.MethodBase.GetCurrentMethod())) return 0;
             // Widened to long before multiplying, so 100000 * 100000 gives 10000000000 instead of
             // wrapping in int.
-            return ((long)a) * ((long)b);
+            return (long)a * b;
         }
 
         /// <summary>
