@@ -116,10 +116,10 @@ namespace libdochelper
             bool isSuccess = false;
             if (wordApplication != null)
             {
-                object q = -1;//执行关闭应用程序前保存所有可用的文档（默认全部关闭）
+                object saveChanges = -1;//执行关闭应用程序前保存所有可用的文档（默认全部关闭）
                 try
                 {
-                    InvokeMember("Quit", wordApplication, new object[1] { q });
+                    InvokeMember("Quit", wordApplication, new object[1] { saveChanges });
                     isSuccess = true;
                 }
                 catch (Exception)
@@ -141,7 +141,7 @@ namespace libdochelper
             Microsoft.Office.Interop.Word.WdProtectionType level = Microsoft.Office.Interop.Word.WdProtectionType.wdAllowOnlyReading;
             if (Microsoft.Office.Interop.Word.WdProtectionType.wdAllowOnlyReading ==
                         (Microsoft.Office.Interop.Word.WdProtectionType)
-                        GetProperty("Protectiontype", wordDoc))
+                        GetProperty("ProtectionType", wordDoc))
             {
                 return 1;
               

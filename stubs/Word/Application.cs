@@ -66,7 +66,7 @@ namespace Word
             }
         }
 
-        public WdProtectionType Protectiontype
+        public WdProtectionType ProtectionType
         {
             get
             {
@@ -82,7 +82,7 @@ namespace Word
 
         public void Protect(object Type, object NoReset = null, object Password = null, object UseIRMRestrictions = null, object EnforceStyleLock = null)
         {
-            if (Protectiontype != WdProtectionType.wdNoProtection)
+            if (ProtectionType != WdProtectionType.wdNoProtection)
             {
                 throw new InvalidOperationException("The document is already protected.");
             }

@@ -219,7 +219,7 @@ namespace bounce2
 					}
 				}
 				// HOW FAR THE SMALL BALL HAS EXCEEDED INTO THE BIGGER BALL
-				float excised = (float)Math.Sqrt(((sa + sb - hypo) * (sa + sb - hypo)) / 2);
+				float overlap = (float)Math.Sqrt(((sa + sb - hypo) * (sa + sb - hypo)) / 2);
 				switch (collisionDeg)
 				{
 					case 1:
@@ -228,8 +228,8 @@ namespace bounce2
 						b.velocity.x = Math.Abs(b.velocity.x);
 						b.velocity.y = -Math.Abs(b.velocity.y);
 
-						b.location.x += excised;
-						b.location.y -= excised;
+						b.location.x += overlap;
+						b.location.y -= overlap;
 
 						// On the first overlapping tick only b is turned and pushed; a is turned
 						// only if they still overlap next tick.
@@ -251,8 +251,8 @@ namespace bounce2
 						b.velocity.x = -Math.Abs(b.velocity.x);
 						b.velocity.y = -Math.Abs(b.velocity.y);
 
-						b.location.x -= excised;
-						b.location.y -= excised;
+						b.location.x -= overlap;
+						b.location.y -= overlap;
 
 						if (lastWasCollision)
 						{
@@ -272,8 +272,8 @@ namespace bounce2
 						b.velocity.x = -Math.Abs(b.velocity.x);
 						b.velocity.y = Math.Abs(b.velocity.y);
 						
-						b.location.x -= excised;
-						b.location.y += excised;
+						b.location.x -= overlap;
+						b.location.y += overlap;
 
 						if (lastWasCollision)
 						{
@@ -293,8 +293,8 @@ namespace bounce2
 						b.velocity.x = Math.Abs(b.velocity.x);
 						b.velocity.y = Math.Abs(b.velocity.y);
 
-						b.location.x += excised;
-						b.location.y += excised;
+						b.location.x += overlap;
+						b.location.y += overlap;
 
 						if (lastWasCollision)
 						{

@@ -87,13 +87,13 @@ namespace ApiSample
         /// </summary>
         public static EnvelopeRuntimeStatus NotificationHandler(int velterexStatus)
         {
-            StackTrace ab = new StackTrace();
+            StackTrace stackTrace = new StackTrace();
 
             String content = "VELTEREX status " + velterexStatus.ToString() + ".\n\nStack trace:\n";
             // skip first 5 frames, they are for envelope stack trace, no user function included
-            for (int n = 5; n < ab.FrameCount; n++)  
+            for (int n = 5; n < stackTrace.FrameCount; n++)  
             {
-                StackFrame sf = ab.GetFrame(n);
+                StackFrame sf = stackTrace.GetFrame(n);
                 content = content + "- " + sf.GetMethod() + "\n";
                 // Caps the trace at frames 5 through 13, nine entries at most.
                 if (n > 12)
